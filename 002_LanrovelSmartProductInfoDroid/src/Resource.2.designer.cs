@@ -1,0 +1,16 @@
+using Android.Runtime;
+
+namespace Lanrovel.SmartProductInfo.Droid {
+    public partial class Resource {
+        
+        public partial class Style {
+            
+            static Style() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Style() {
+            }
+        }
+    }
+}
