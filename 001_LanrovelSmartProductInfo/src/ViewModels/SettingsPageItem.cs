@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Lanrovel.SmartProductInfo.Configuration;
-using Lanrovel.SmartProductInfo.Widget;
 using Xamarin.Forms;
 
 namespace Lanrovel.SmartProductInfo.ViewModels

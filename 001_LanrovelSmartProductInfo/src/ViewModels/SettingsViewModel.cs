@@ -5,8 +5,6 @@ using System.Windows.Input;
 using Lanrovel.SmartProductInfo.Configuration;
 using Lanrovel.SmartProductInfo.Models;
 using Lanrovel.SmartProductInfo.Resources;
-using Lanrovel.SmartProductInfo.Widget;
-using Plugin.SettingsPlugin;
 using Xamarin.Forms;
 
 namespace Lanrovel.SmartProductInfo.ViewModels

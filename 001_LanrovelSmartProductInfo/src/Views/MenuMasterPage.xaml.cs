@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using Lanrovel.SmartProductInfo.Helpers;
 using Lanrovel.SmartProductInfo.ViewModels;
 using System;
 using Xamarin.Essentials;

@@ -1,0 +1,36 @@
+// Stand-in for Acr.UserDialogs (not served by NuGet): only the members the app calls.
+namespace Acr.UserDialogs
+{
+    /// <summary>
+    /// The dialogs the app shows.
+    /// </summary>
+    public interface IUserDialogs
+    {
+        void ShowLoading(string title);
+
+        void HideLoading();
+    }
+
+    /// <summary>
+    /// Holds the one dialog service of the app.
+    /// </summary>
+    public class UserDialogs : IUserDialogs
+    {
+        public static IUserDialogs Instance { get; set; } = new UserDialogs();
+
+        /// <summary>
+        /// The loading text while it is shown, else null.
+        /// </summary>
+        public string LoadingText { get; private set; }
+
+        public void ShowLoading(string title)
+        {
+            LoadingText = title;
+        }
+
+        public void HideLoading()
+        {
+            LoadingText = null;
+        }
+    }
+}
