@@ -19,6 +19,13 @@ namespace Acr.UserDialogs
         public static IUserDialogs Instance { get; set; } = new UserDialogs();
 
         /// <summary>
+        /// Called by the Android head with its activity; these dialogs need nothing of it.
+        /// </summary>
+        public static void Init(object activity)
+        {
+        }
+
+        /// <summary>
         /// The loading text while it is shown, else null.
         /// </summary>
         public string LoadingText { get; private set; }

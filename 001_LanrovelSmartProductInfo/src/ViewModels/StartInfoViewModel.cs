@@ -21,8 +21,8 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             set
             {
                 _doNotShowAgainOption = value;
-                OnPropertyChanged("DoNotShowAgainOption");
                 SaveValueToConfig();
+                OnPropertyChanged("DoNotShowAgainOption");
             }
         }
 

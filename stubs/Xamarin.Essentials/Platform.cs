@@ -1,0 +1,23 @@
+// Stand-in for Xamarin.Essentials' Platform (Android): the current activity and the permission
+// results it passes on.
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+
+namespace Xamarin.Essentials
+{
+    public static class Platform
+    {
+        public static Activity CurrentActivity { get; private set; }
+
+        public static void Init(Activity activity, Bundle bundle)
+        {
+            CurrentActivity = activity;
+        }
+
+        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+            Permissions.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Xunit;
+
+namespace Lanrovel.SmartProductInfo.Tests
+{
+    /// <summary>
+    /// Job 9: the flyout menu.
+    /// </summary>
+    public class MenuTests
+    {
+        [Fact]
+        public void Menu_SwitchesPages_DialsAndMailsTheService_OpensSettings()
+        {
+            using (var device = DeviceSession.StartOnScanner())
+            {
+                device.Send("menu");
+                Assert.Contains("title: History", device.Send("tap History"));
+                device.Send("menu");
+                Assert.Contains("title: Scanner", device.Send("tap Scan"));
+
+                device.Send("menu");
+                Assert.Contains("[device] opened tel:+15550100", device.Send("tap ic_phone"));
+                Assert.DoesNotContain("flyout:", device.Screen);
+                device.WaitTapGuard();
+                device.Send("menu");
+                Assert.Contains("[device] mail composed to service@example.com, attachment " + device.SharedFile("SmartProductInfoHistory.xml"), device.Send("tap ic_mail"));
+                device.WaitTapGuard();
+                device.Send("menu");
+                Assert.Contains("title: Settings", device.Send("tap ic_setting"));
+            }
+        }
+    }
+}
