@@ -4,6 +4,10 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Xunit;
+
+// Each test runs its own device; one at a time, so that each device's app settles as on a phone.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Lanrovel.SmartProductInfo.Tests
 {
@@ -17,7 +21,7 @@ namespace Lanrovel.SmartProductInfo.Tests
 
         public DeviceSession(string dataFolder = null)
         {
-            DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("device-").FullName;
+            DataFolder = dataFolder ?? NewDataFolder();
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -42,6 +46,11 @@ namespace Lanrovel.SmartProductInfo.Tests
         public string PrivateFile(string name) => Path.Combine(DataFolder, "private", name);
 
         public string SharedFile(string name) => Path.Combine(DataFolder, "shared", name);
+
+        /// <summary>
+        /// An empty storage folder for a new device.
+        /// </summary>
+        public static string NewDataFolder() => Directory.CreateTempSubdirectory("device-").FullName;
 
         /// <summary>
         /// A start with explanations on: storage allowed, explanations closed, camera allowed

@@ -70,7 +70,7 @@ namespace Lanrovel.SmartProductInfo.Tests
         [Fact]
         public void SettingsFile_BrokenOrPartial_FallsBackToDefaults()
         {
-            var data = Directory.CreateTempSubdirectory("device-").FullName;
+            var data = DeviceSession.NewDataFolder();
             Directory.CreateDirectory(Path.Combine(data, "private"));
             var settings = Path.Combine(data, "private", "SmartProductInfoSettings.xml");
             File.WriteAllText(settings, "<ApplicationConfig><Settings><Beep>false</Beep></Settings></ApplicationConfig>");

@@ -1,9 +1,13 @@
+using System.IO;
 using Acr.UserDialogs;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
 using Lanrovel.SmartProductInfo.Barcode.Pcl.BarcodeHandler;
+using Lanrovel.SmartProductInfo.Models;
+using Xamarin.Essentials;
+using Xamarin.Forms;
 
 namespace Lanrovel.SmartProductInfo.Droid
 {
@@ -27,6 +31,7 @@ namespace Lanrovel.SmartProductInfo.Droid
             if (CheckSelfPermission(ApplicationPermissions.STORAGEPERMISSION) == Permission.Granted)
             {
                 ApplicationPermissions.StoragePermissionStatus = true;
+                MigrateHistory();
             }
             else
             {
@@ -48,6 +53,11 @@ namespace Lanrovel.SmartProductInfo.Droid
                 if (permissions[i] == ApplicationPermissions.STORAGEPERMISSION)
                 {
                     ApplicationPermissions.StoragePermissionStatus = granted;
+                    if (granted)
+                    {
+                        MigrateHistory();
+                    }
+
                     PermissionsHandleUtility.OnPermissionReceived(ApplicationPermissions.REQUEST_STORAGE);
                 }
                 else if (permissions[i] == ApplicationPermissions.CAMERAPERMISSION)
@@ -58,6 +68,38 @@ namespace Lanrovel.SmartProductInfo.Droid
             }
 
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        }
+
+        /// <summary>
+        /// Once, while "IsDataMigrated" is MigrationNotDone: merges a previous version's history
+        /// file from the app's private folder into the history file in shared storage, stores
+        /// the status and tells the history list.
+        /// </summary>
+        private void MigrateHistory()
+        {
+            if (Preferences.Get("IsDataMigrated", (int)MigrationStatus.MigrationNotDone) != (int)MigrationStatus.MigrationNotDone)
+            {
+                return;
+            }
+
+            var oldFilePath = Path.Combine(FilesDir.AbsolutePath, "SmartProductInfoHistory.xml");
+            var status = MigrationStatus.MigrationNotNeeded;
+            if (File.Exists(oldFilePath))
+            {
+                // Records are merged only into a history file with content, so a missing one is
+                // written first.
+                if (!File.Exists(HistoryManager.GetHistoryFileFullPath()))
+                {
+                    HistoryManager.SetHistoryRecords();
+                    HistoryManager.Save();
+                }
+
+                HistoryManager.MergeFileRecords(oldFilePath, HistoryManager.GetHistoryFileFullPath());
+                status = MigrationStatus.MigrationCompleted;
+            }
+
+            Preferences.Set("IsDataMigrated", (int)status);
+            MessagingCenter.Send<object>(Xamarin.Forms.Application.Current, "DISPLAY_SCANRECORDS_AFTER_MIGRATION");
         }
     }
 }

@@ -109,6 +109,8 @@ namespace Device
                         Swipe(rest == "left" ? 1 : -1);
                         break;
                     case "longtap":
+                        Find(rest, i => i.LongTap != null)?.LongTap();
+                        break;
                     case "scan":
                         Report(verb + " is not supported yet");
                         break;
@@ -279,7 +281,7 @@ namespace Device
                         var index = i;
                         var cell = cells[i];
                         lines.Add(indent + "row: " + row);
-                        items.Add(new Item(list, row, () => list.NotifyRowTapped(index, cell), RowTexts(cell).ToArray()));
+                        items.Add(new Item(list, row, () => list.NotifyRowTapped(index, cell), RowTexts(cell).ToArray()) { LongTap = () => LongTap(list, index) });
                     }
 
                     return;
@@ -326,6 +328,18 @@ namespace Device
             foreach (var child in StandIn.Screen.ChildrenOf(element).ToList())
             {
                 Walk(child, lines, indent);
+            }
+        }
+
+        /// <summary>
+        /// Long-presses the row through the native list of the list view's renderer.
+        /// </summary>
+        private static void LongTap(ListView list, int index)
+        {
+            var native = (StandIn.Screen.RendererOf(list) as ListViewRenderer)?.Control;
+            if (native == null || !native.LongClickRow(index + native.HeaderViewsCount))
+            {
+                Report("the long press did nothing");
             }
         }
 
@@ -398,6 +412,8 @@ namespace Device
             public string[] Names { get; }
 
             public Action Tap { get; }
+
+            public Action LongTap { get; set; }
         }
     }
 }

@@ -282,9 +282,16 @@ namespace Lanrovel.SmartProductInfo.Models
                         foreach (var r in history_new.Records)
                         {
                             // Records of the new file are appended after the old ones without
-                            // dedup or the 100 cap, and their ids are not reassigned here.
+                            // dedup or the 100 cap.
                             history_old.Records.Add(r);
                         }
+                    }
+                    // Ids are not stored in the files, so the merged records are numbered as on
+                    // every load.
+                    int counter = 1;
+                    foreach (var h in history_old.Records)
+                    {
+                        h.Id = counter++;
                     }
                     // The merged model replaces the in-memory history and is then written over the
                     // app's own history file.

@@ -532,9 +532,11 @@ namespace Lanrovel.SmartProductInfo.ViewModels
 
             var historyItemsChecked = this.History.ToArray();
 
+            // Read once: each checkbox change sets SelectAll through SetHistoryListIcon.
+            var wasAllSelected = this.SelectAll;
             foreach (var historyItem in historyItemsChecked)
             {
-                if (this.SelectAll == false)
+                if (wasAllSelected == false)
                 {
 
                     historyItem.IsChecked = true;
@@ -545,7 +547,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
                 }
             }
 
-            if (this.SelectAll == false)
+            if (wasAllSelected == false)
             {
                 SelectAll = true;
                 return;
