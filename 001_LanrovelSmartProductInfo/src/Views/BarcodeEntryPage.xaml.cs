@@ -130,9 +130,9 @@ namespace Lanrovel.SmartProductInfo.Views
 		/// </summary>
 		private void GoToScanPage(object sender, EventArgs e)
 		{
-			// The base handler is called directly so that returning to scanning performs the
-			// default back navigation that the override above suppresses.
-			base.OnBackButtonPressed();
+			// The page's own back handling moves the carousel back to the scanner; the base
+			// handler navigates nowhere for a page inside a CarouselPage.
+			OnBackButtonPressed();
 		}
 	}
 }
