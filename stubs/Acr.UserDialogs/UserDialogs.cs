@@ -30,14 +30,19 @@ namespace Acr.UserDialogs
         /// </summary>
         public string LoadingText { get; private set; }
 
+        /// <summary>
+        /// The device notes it too, as it may show and hide between two screens.
+        /// </summary>
         public void ShowLoading(string title)
         {
             LoadingText = title;
+            System.Console.WriteLine("[device] loading shown: " + title);
         }
 
         public void HideLoading()
         {
             LoadingText = null;
+            System.Console.WriteLine("[device] loading hidden");
         }
     }
 }

@@ -108,8 +108,10 @@ namespace Device
                     case "swipe":
                         Swipe(rest == "left" ? 1 : -1);
                         break;
-                    case "longtap":
                     case "scan":
+                        CameraSensor.Capture(rest);
+                        break;
+                    case "longtap":
                         Report(verb + " is not supported yet");
                         break;
                     default:
@@ -140,13 +142,23 @@ namespace Device
         }
 
         /// <summary>
-        /// Focuses the entry, replaces its text, completes it and leaves it.
+        /// Focuses the entry, replaces its text (typed into its EditText when it has a renderer),
+        /// completes it and leaves it.
         /// </summary>
         private static void Type(Entry entry, string text)
         {
             var controller = (IElementController)entry;
             controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
-            entry.Text = text;
+            var editText = (StandIn.Screen.RendererOf(entry) as EntryRenderer)?.Control;
+            if (editText != null)
+            {
+                editText.Type(text);
+            }
+            else
+            {
+                entry.Text = text;
+            }
+
             ((IEntryController)entry).SendCompleted();
             controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
@@ -319,7 +331,7 @@ namespace Device
                     return;
                 case View view when !(view is Layout):
                     var renderer = StandIn.Screen.RendererOf(view);
-                    lines.Add(indent + "view: " + view.GetType().Name + (renderer == null ? string.Empty : " [" + renderer.GetType().Name + "]"));
+                    lines.Add(indent + "view: " + view.GetType().Name + (renderer == null ? string.Empty : " [" + renderer.GetType().Name + "]") + Scanner(view));
                     return;
             }
 
@@ -327,6 +339,22 @@ namespace Device
             {
                 Walk(child, lines, indent);
             }
+        }
+
+        /// <summary>
+        /// A scanner view's state: " analyzing" while IsAnalyzing and IsScanning, else " paused",
+        /// then the camera's; empty for other views.
+        /// </summary>
+        private static string Scanner(View view)
+        {
+            var type = view.GetType();
+            if (type.GetProperty("IsAnalyzing")?.GetValue(view) is bool analyzing)
+            {
+                var scanning = type.GetProperty("IsScanning")?.GetValue(view) as bool? ?? true;
+                return (analyzing && scanning ? " analyzing, " : " paused, ") + CameraSensor.State;
+            }
+
+            return string.Empty;
         }
 
         private static string Text(Label label) => (label.Text ?? label.FormattedText?.ToString())?.Trim();

@@ -50,6 +50,13 @@ namespace Android.Views
             IsDirty = true;
         }
 
+        /// <summary>
+        /// The device shows no pixels, so the padding leaves no trace.
+        /// </summary>
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+        }
+
         public void GetDrawingRect(Rect outRect)
         {
             outRect.Set(0, 0, Width, Height);

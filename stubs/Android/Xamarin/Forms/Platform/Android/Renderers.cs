@@ -2,7 +2,9 @@
 // the device for each element on screen whose type has an [ExportRenderer].
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using Android.Content;
+using Android.Views;
 using Android.Widget;
 using AView = Android.Views.View;
 
@@ -79,6 +81,7 @@ namespace Xamarin.Forms.Platform.Android
         protected void SetNativeControl(TNativeView control)
         {
             Control = control;
+            (control as SurfaceView)?.Attach();
         }
     }
 
@@ -115,6 +118,42 @@ namespace Xamarin.Forms.Platform.Android
             base.OnElementPropertyChanged(sender, e);
 
             if (e.PropertyName == Label.TextProperty.PropertyName)
+            {
+                Control.Text = Element.Text;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Shows the entry's text in an EditText, whose typed text reaches the entry. For
+    /// Keyboard.Numeric it takes only what Xamarin.Forms' digits key listener does: digits, '-'
+    /// and the decimal separator.
+    /// </summary>
+    public class EntryRenderer : ViewRenderer<Entry, EditText>
+    {
+        public EntryRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+        {
+            base.OnElementChanged(e);
+
+            if (Control == null)
+            {
+                SetNativeControl(new EditText(Context));
+                Control.Typed += () => ((IElementController)Element).SetValueFromRenderer(Entry.TextProperty, Control.Text);
+            }
+
+            Control.Text = e.NewElement?.Text;
+            Control.Keys = e.NewElement?.Keyboard == Keyboard.Numeric ? "0123456789-" + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator : null;
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+
+            if (e.PropertyName == Entry.TextProperty.PropertyName)
             {
                 Control.Text = Element.Text;
             }
