@@ -112,7 +112,7 @@ namespace Device
                         Find(rest, i => i.LongTap != null)?.LongTap();
                         break;
                     case "scan":
-                        Report(verb + " is not supported yet");
+                        CameraSensor.Capture(rest);
                         break;
                     default:
                         Report("unknown command: " + command);
@@ -142,13 +142,23 @@ namespace Device
         }
 
         /// <summary>
-        /// Focuses the entry, replaces its text, completes it and leaves it.
+        /// Focuses the entry, replaces its text (typed into its EditText when it has a renderer),
+        /// completes it and leaves it.
         /// </summary>
         private static void Type(Entry entry, string text)
         {
             var controller = (IElementController)entry;
             controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
-            entry.Text = text;
+            var editText = (StandIn.Screen.RendererOf(entry) as EntryRenderer)?.Control;
+            if (editText != null)
+            {
+                editText.Type(text);
+            }
+            else
+            {
+                entry.Text = text;
+            }
+
             ((IEntryController)entry).SendCompleted();
             controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
@@ -321,7 +331,7 @@ namespace Device
                     return;
                 case View view when !(view is Layout):
                     var renderer = StandIn.Screen.RendererOf(view);
-                    lines.Add(indent + "view: " + view.GetType().Name + (renderer == null ? string.Empty : " [" + renderer.GetType().Name + "]"));
+                    lines.Add(indent + "view: " + view.GetType().Name + (renderer == null ? string.Empty : " [" + renderer.GetType().Name + "]") + Scanner(view));
                     return;
             }
 
@@ -341,6 +351,22 @@ namespace Device
             {
                 Report("the long press did nothing");
             }
+        }
+
+        /// <summary>
+        /// A scanner view's state: " analyzing" while IsAnalyzing and IsScanning, else " paused",
+        /// then the camera's; empty for other views.
+        /// </summary>
+        private static string Scanner(View view)
+        {
+            var type = view.GetType();
+            if (type.GetProperty("IsAnalyzing")?.GetValue(view) is bool analyzing)
+            {
+                var scanning = type.GetProperty("IsScanning")?.GetValue(view) as bool? ?? true;
+                return (analyzing && scanning ? " analyzing, " : " paused, ") + CameraSensor.State;
+            }
+
+            return string.Empty;
         }
 
         private static string Text(Label label) => (label.Text ?? label.FormattedText?.ToString())?.Trim();
