@@ -88,13 +88,14 @@ namespace Lanrovel.SmartProductInfo.Droid
             {
                 // Records are merged only into a history file with content, so a missing one is
                 // written first.
-                if (!File.Exists(HistoryManager.GetHistoryFileFullPath()))
+                var historyFilePath = HistoryManager.GetHistoryFileFullPath();
+                if (!File.Exists(historyFilePath))
                 {
                     HistoryManager.SetHistoryRecords();
                     HistoryManager.Save();
                 }
 
-                HistoryManager.MergeFileRecords(oldFilePath, HistoryManager.GetHistoryFileFullPath());
+                HistoryManager.MergeFileRecords(oldFilePath, historyFilePath);
                 status = MigrationStatus.MigrationCompleted;
             }
 

@@ -69,34 +69,15 @@ namespace StandIn
         }
 
         /// <summary>
-        /// The pages seen on screen: the current page of each navigation and carousel page, a
-        /// flyout page's detail, and its flyout while it is open.
-        /// </summary>
-        public static IEnumerable<Page> VisiblePages(Page page)
-        {
-            switch (page)
-            {
-                case NavigationPage navigation:
-                    return VisiblePages(navigation.CurrentPage);
-                case CarouselPage carousel:
-                    return VisiblePages(carousel.CurrentPage);
-                case FlyoutPage flyout:
-                    var pages = VisiblePages(flyout.Detail);
-                    return flyout.IsPresented ? pages.Concat(VisiblePages(flyout.Flyout)) : pages;
-                default:
-                    return page == null ? Enumerable.Empty<Page>() : new[] { page };
-            }
-        }
-
-        /// <summary>
         /// Lays the top page out and creates, lays out and draws the renderers on screen.
         /// </summary>
         public static void Refresh(Page top)
         {
             Enable(top);
-            Appear(top);
+            var shown = ShownPages(top).ToList();
+            Appear(shown);
             LayoutPage(top, new Rectangle(0, StatusBar, Width, Height - StatusBar));
-            foreach (var page in VisiblePages(top))
+            foreach (var page in shown)
             {
                 Render(page);
             }
@@ -106,9 +87,8 @@ namespace StandIn
         /// Sends Disappearing to the pages that left the screen and Appearing to those that came
         /// on it, as the page renderers do.
         /// </summary>
-        private static void Appear(Page top)
+        private static void Appear(List<Page> shown)
         {
-            var shown = ShownPages(top).ToList();
             foreach (var page in appeared.Except(shown))
             {
                 page.SendDisappearing();
@@ -123,7 +103,8 @@ namespace StandIn
         }
 
         /// <summary>
-        /// The page with its containers and the pages shown inside them.
+        /// The pages seen on screen with their containers: the current page of each navigation
+        /// and carousel page, a flyout page's detail, and its flyout while it is open.
         /// </summary>
         private static IEnumerable<Page> ShownPages(Page page)
         {
