@@ -101,6 +101,7 @@ namespace Lanrovel.SmartProductInfo.Tests
                 var screen = device.Send("screen");
                 Assert.Contains("row: 222", screen);
                 Assert.Contains("111", screen);
+                Assert.Contains("button: Open product finder", screen);
             }
         }
 

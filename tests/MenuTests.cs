@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace Lanrovel.SmartProductInfo.Tests
@@ -22,7 +24,16 @@ namespace Lanrovel.SmartProductInfo.Tests
                 Assert.DoesNotContain("flyout:", device.Screen);
                 device.WaitTapGuard();
                 device.Send("menu");
-                Assert.Contains("[device] mail composed to service@example.com, attachment " + device.SharedFile("SmartProductInfoHistory.xml"), device.Send("tap ic_mail"));
+                Assert.Contains("[device] mail composed to service@example.com" + Environment.NewLine, device.Send("tap ic_mail"));
+
+                device.Send("swipe left");
+                device.Send("type Enter serial number = 1234");
+                device.Send("type Enter service mark = AB1");
+                device.Send("tap Next serial number");
+                device.WaitTapGuard();
+                device.Send("menu");
+                var history = device.SharedFile("SmartProductInfoHistory.xml");
+                Assert.Contains($"[device] mail composed to service@example.com, attachment {history} ({new FileInfo(history).Length} bytes)", device.Send("tap ic_mail"));
                 device.WaitTapGuard();
                 device.Send("menu");
                 Assert.Contains("title: Settings", device.Send("tap ic_setting"));

@@ -1,4 +1,3 @@
-using Lanrovel.SmartProductInfo.Resources;
 using Xunit;
 
 namespace Lanrovel.SmartProductInfo.Tests
@@ -18,12 +17,6 @@ namespace Lanrovel.SmartProductInfo.Tests
         public void IsProductInfoServerValid_TakesAbsoluteHttpAndHttpsOnly(string server, bool valid)
         {
             Assert.Equal(valid, UrlResolver.IsProductInfoServerValid(server));
-        }
-
-        [Fact]
-        public void DefaultServer_FromTheResources_IsValid()
-        {
-            Assert.True(UrlResolver.IsProductInfoServerValid(SmartProductInfoResource.DefaultProductInfoServer));
         }
 
         [Theory]

@@ -1,3 +1,4 @@
+using System.IO;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -14,7 +15,10 @@ namespace Lanrovel.SmartProductInfo.Droid
         {
             var message = new EmailMessage();
             message.To.Add(to);
-            message.Attachments.Add(new EmailAttachment(filePath));
+            if (File.Exists(filePath))
+            {
+                message.Attachments.Add(new EmailAttachment(filePath));
+            }
 
             Email.ComposeAsync(message);
         }

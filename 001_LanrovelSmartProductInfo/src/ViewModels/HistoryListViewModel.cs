@@ -399,6 +399,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
                 if (History.Count == 1)
                 {
                     History[0].IsHighlighted = true;
+                    this.OnPropertyChanged("CanOpenLink");
                 }
             }
         }
