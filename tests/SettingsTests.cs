@@ -59,7 +59,7 @@ namespace Lanrovel.SmartProductInfo.Tests
                     Assert.DoesNotContain("prompt:", screen);
                     Assert.Contains("service@example.com", screen);
                     device.Send("screen");
-                    System.Threading.Thread.Sleep(1100);
+                    device.WaitTapGuard();
                 }
 
                 device.Send("tap Service mail address");

@@ -39,7 +39,7 @@ namespace Xamarin.Essentials
     {
         public static Task ComposeAsync(EmailMessage message)
         {
-            var attachments = message.Attachments.Select(a => $", attachment {a.FullPath} ({(File.Exists(a.FullPath) ? new FileInfo(a.FullPath).Length + " bytes" : "missing")})");
+            var attachments = message.Attachments.Select(a => $", attachment {a.FullPath} ({new FileInfo(a.FullPath).Length} bytes)");
             Phone.Report($"mail composed to {string.Join(", ", message.To)}{string.Concat(attachments)}");
             return Task.CompletedTask;
         }
