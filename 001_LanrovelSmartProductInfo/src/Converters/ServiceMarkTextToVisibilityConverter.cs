@@ -9,7 +9,7 @@ namespace Lanrovel.SmartProductInfo.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if(value is string)
+            if(value == null || value is string)
             {
                 var strValue = value as string;
                 if (strValue == null || strValue.Equals(String.Empty))

@@ -184,11 +184,16 @@ namespace Lanrovel.SmartProductInfo.Models
 
         private static bool AddRecordToHistoryModel(ScanRecord record)
         {
-            // At the cap the oldest record, at index 0, is dropped before adding, so the list
-            // never grows past 100.
-            if (History.Records.Count == HISTORY_BUFFER_SIZE)
+            // At the cap the oldest records, from index 0, are dropped before adding, so the list
+            // never grows past 100, even after a merge left more.
+            while (History.Records.Count >= HISTORY_BUFFER_SIZE)
             {
+                var oldestId = History.Records[0].Id;
                 History.Records.RemoveAt(0);
+                if (HistoryRemoved != null)
+                {
+                    HistoryRemoved(null, oldestId);
+                }
             }
             record.Id = GetNewId();
             History.Records.Add(record);

@@ -315,27 +315,23 @@ namespace Lanrovel.SmartProductInfo.ViewModels
                         i.IsChecked = false;
                     }
                 }
-                // This runs on a background thread and changes the same items and SelectAll again,
-                // so its effects can arrive after Refresh below.
-                Task.Run(() =>
+                // This runs on the caller's thread before Refresh below, so it cannot undo a
+                // SelectAll that the caller sets afterwards.
+                if (value == false)
                 {
-                    if (value == false)
+                    var array = History.ToArray();
+
+                    foreach (var i in array)
                     {
-                        var array = History.ToArray();
-
-                        foreach (var i in array)
-                        {
-                            i.IsChecked = false;
-                        }
+                        i.IsChecked = false;
                     }
+                }
 
 
-                    if (this.SelectAll == true)
-                    {
-                        this.SelectAll = false;
-                    }
-                    return;
-                });
+                if (this.SelectAll == true)
+                {
+                    this.SelectAll = false;
+                }
                 this.Refresh();
             }
         }
@@ -527,6 +523,8 @@ namespace Lanrovel.SmartProductInfo.ViewModels
 
                 foreach (var i in historyItems)
                 {
+                    // Saved as on a long tap, so leaving selection mode highlights it again.
+                    this.lastHighlightedItemId = i.InternalId;
                     i.IsHighlighted = false;
                 }
             }

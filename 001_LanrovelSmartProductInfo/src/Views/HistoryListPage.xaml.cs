@@ -72,9 +72,9 @@ namespace Lanrovel.SmartProductInfo.Views
                     }
                 }
 
-                // Subscribed on each appearance and never removed, so a page shown again gets
-                // repeated handler calls; the Contains checks keep those calls from adding items
-                // twice.
+                // Subscribed on each appearance, after removing any earlier subscription, so a
+                // page shown again gets one handler call a change.
+                ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
                 ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             }
 

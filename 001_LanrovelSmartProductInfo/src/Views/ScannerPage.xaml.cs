@@ -102,6 +102,7 @@ namespace Lanrovel.SmartProductInfo.Views
                     scanner.OnFrameDecoded -= OnBarcodeScannerFrameDecoded;
                     scanner.OnBarcodeProcessing -= OnBarcodeScannerBarcodeProcessing;
                     scanner.OnBarcodeProcessed -= OnBarcodeScannerBarcodeProcessed;
+                    scanner.TorchOnOffRequestedInternally -= OnTorchOnOffRequestedInternally;
                 }
 
                 if (view is BarcodeDetectionBox)

@@ -29,7 +29,7 @@ namespace Lanrovel.SmartProductInfo.Droid.Renderers
         {
             base.OnElementPropertyChanged(sender, e);
 
-            if (e.PropertyName == UnderlineLabel.UnderlineProperty.PropertyName)
+            if (e.PropertyName == UnderlineLabel.ShowUnderlineProperty.PropertyName)
             {
                 UpdateUnderline();
             }
