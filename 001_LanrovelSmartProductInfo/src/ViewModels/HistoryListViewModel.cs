@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -317,17 +316,6 @@ namespace Lanrovel.SmartProductInfo.ViewModels
                 }
                 // This runs on the caller's thread before Refresh below, so it cannot undo a
                 // SelectAll that the caller sets afterwards.
-                if (value == false)
-                {
-                    var array = History.ToArray();
-
-                    foreach (var i in array)
-                    {
-                        i.IsChecked = false;
-                    }
-                }
-
-
                 if (this.SelectAll == true)
                 {
                     this.SelectAll = false;
