@@ -86,9 +86,9 @@ namespace Lanrovel.SmartProductInfo.ViewModels
 
             DeleteSelectedCommand = new Command(OnDeleteCommandExecute);
 
-            // The hint stays visible only while the stored "IsDataMigrated" value is 2, which is
-            // also the default when the key is missing.
-            if ((byte)Xamarin.Essentials.Preferences.Get("IsDataMigrated", 2) != 2)
+            // The hint stays visible only while the stored "IsDataMigrated" value is
+            // MigrationNotDone, which is also the default when the key is missing.
+            if (Xamarin.Essentials.Preferences.Get("IsDataMigrated", (int)MigrationStatus.MigrationNotDone) != (int)MigrationStatus.MigrationNotDone)
                 IsHintVisible = false;
             else
                 IsHintVisible = true;

@@ -68,7 +68,7 @@ namespace Lanrovel.SmartProductInfo.Views
             if (bypassRequestPermissionFromBurgerMenu == false)
             {
                 // The result is not awaited. The grids keep the status read above until
-                // PermissionReceived reports code 2.
+                // PermissionReceived reports the camera's request code.
                 Permissions.RequestAsync<Permissions.Camera>();
                 bypassRequestPermissionFromBurgerMenu = true;
             }
@@ -79,19 +79,18 @@ namespace Lanrovel.SmartProductInfo.Views
         }
 
         /// <summary>
-        /// Code 1 asks for camera permission again. Code 2 applies the stored status to the scanner
-        /// page's grids and torch, and expects a ScannerPage among the children. Other codes are
-        /// ignored.
+        /// The storage result asks for camera permission again. The camera result applies the stored
+        /// status to the scanner page's grids and torch, and expects a ScannerPage among the
+        /// children. Other codes are ignored.
         /// </summary>
         void OnPermissionReceived(object sender, int requestCode)
         {
             switch (requestCode)
             {
-                case 1:
-                    var entryPage = Children.Where(pg => pg is BarcodeEntryPage).FirstOrDefault() as BarcodeEntryPage;
+                case ApplicationPermissions.REQUEST_STORAGE:
                     Permissions.RequestAsync<Permissions.Camera>();
                     break;
-                case 2:
+                case ApplicationPermissions.REQUEST_CAMERA:
                     var scannerPage = Children.Where(pg => pg is ScannerPage).FirstOrDefault() as ScannerPage;
                     scannerPage.Grid_WithCameraPermission_IsVisibleProperty = ApplicationPermissions.CameraPermissionStatus;
                     scannerPage.Grid_WithoutCameraPermission_IsVisibleProperty = !ApplicationPermissions.CameraPermissionStatus;
