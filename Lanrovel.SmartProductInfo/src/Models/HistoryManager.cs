@@ -71,7 +71,6 @@ namespace Lanrovel.SmartProductInfo.Models
                 if (value != null)
                 {
                     // A null assignment is ignored, so the property never hands out null once set.
-                    history = null;
                     history = value;
                 }
             }

@@ -35,10 +35,8 @@ namespace Lanrovel.SmartProductInfo.ViewModels
 
         private void OnEmailCommand()
         {
-            string fileName = null;
-
             // The full history file path is passed to the mail sender as the attachment.
-            fileName = HistoryManager.GetHistoryFileFullPath();
+            string fileName = HistoryManager.GetHistoryFileFullPath();
 
             DependencyService.Get<IPlatformAPI>().SetFlag();
             DependencyService.Get<IMailSender>().Send(fileName, Config.ServiceMailAddress);

@@ -151,10 +151,10 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             get {
                 if (Config.ServiceNumber == SmartProductInfoResource.DefaultServiceNumber
                 && Config.ServiceMailAddress == SmartProductInfoResource.DefaultServiceMailAddress
-                && (bool)Config.Beep == true
-                && (bool)Config.Vibrate == true
-                && (bool)Config.CopyToClipboard == true
-                && (bool)Config.ExplanationsOnAppStart == true
+                && Config.Beep == true
+                && Config.Vibrate == true
+                && Config.CopyToClipboard == true
+                && Config.ExplanationsOnAppStart == true
                 )
                 {
                     return true;

@@ -33,7 +33,7 @@ namespace Lanrovel.SmartProductInfo.Views
 
             masterPage = new MenuMasterPage()
             {
-                Title = $"ABC"
+                Title = "ABC"
             };
             masterPage.MainParent = this;
             Flyout = masterPage;
