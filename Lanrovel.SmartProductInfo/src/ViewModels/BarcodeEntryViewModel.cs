@@ -19,7 +19,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
         private string serialNumber;
         private string serviceMark;
         private bool isShowSerialNumberError;
-        private bool isShowServiceMaskError;
+        private bool isShowServiceMarkError;
 
         public event EventHandler GoToScanPage;
 
@@ -28,7 +28,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             NextSerialNumberCommand = new Command(() => GoToScanPage?.Invoke(this, EventArgs.Empty));
             OpenProductDetailsCommand = new Command(OnOpenProductDetails);
             DisplayInvalidSerialNumberErrorCommand = new Command<bool>(show => IsShowSerialNumberError = show && !IsSerialNumberValid);
-            DisplayInvalidServiceMaskErrorCommand = new Command<bool>(show => IsShowServiceMaskError = show && !IsServiceMarkValid);
+            DisplayInvalidServiceMarkErrorCommand = new Command<bool>(show => IsShowServiceMarkError = show && !IsServiceMarkValid);
             AddToHistoryCommand = new Command<ScanRecord>(record => HistoryManager.AddtoHistory(record));
         }
 
@@ -38,7 +38,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
 
         public ICommand DisplayInvalidSerialNumberErrorCommand { get; private set; }
 
-        public ICommand DisplayInvalidServiceMaskErrorCommand { get; private set; }
+        public ICommand DisplayInvalidServiceMarkErrorCommand { get; private set; }
 
         public ICommand AddToHistoryCommand { get; private set; }
 
@@ -80,10 +80,10 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             set => SetProperty(ref isShowSerialNumberError, value);
         }
 
-        public bool IsShowServiceMaskError
+        public bool IsShowServiceMarkError
         {
-            get => isShowServiceMaskError;
-            set => SetProperty(ref isShowServiceMaskError, value);
+            get => isShowServiceMarkError;
+            set => SetProperty(ref isShowServiceMarkError, value);
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             ServiceMark = context.ServiceMark;
             BarcodeImage = context.BarcodeImage;
             IsShowSerialNumberError = false;
-            IsShowServiceMaskError = false;
+            IsShowServiceMarkError = false;
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             ServiceMark = string.Empty;
             BarcodeImage = null;
             IsShowSerialNumberError = false;
-            IsShowServiceMaskError = false;
+            IsShowServiceMarkError = false;
             BarcodeScannerContext.Current.ClearBarcodeImage();
             BarcodeScannerContext.Current.IsSuccess = false;
         }

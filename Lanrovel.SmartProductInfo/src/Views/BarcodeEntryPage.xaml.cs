@@ -85,7 +85,7 @@ namespace Lanrovel.SmartProductInfo.Views
 		/// </summary>
 		private void ServiceMarkEntry_Unfocused(object sender, FocusEventArgs e)
 		{
-			ViewModel.DisplayInvalidServiceMaskErrorCommand.Execute(true);
+			ViewModel.DisplayInvalidServiceMarkErrorCommand.Execute(true);
 		}
 
 		/// <summary>
@@ -93,7 +93,7 @@ namespace Lanrovel.SmartProductInfo.Views
 		/// </summary>
 		private void ServiceMarkEntry_Completed(object sender, EventArgs e)
 		{
-			ViewModel.DisplayInvalidServiceMaskErrorCommand.Execute(true);
+			ViewModel.DisplayInvalidServiceMarkErrorCommand.Execute(true);
 		}
 
 		/// <summary>

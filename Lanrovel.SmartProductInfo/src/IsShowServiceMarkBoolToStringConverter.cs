@@ -9,7 +9,7 @@ namespace Lanrovel.SmartProductInfo
     /// True gives the service mark's error text, false none.
     /// </summary>
     [Preserve(AllMembers = true)]
-    public class IsShowServiceMaskBoolToStringConverter : IValueConverter
+    public class IsShowServiceMarkBoolToStringConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
