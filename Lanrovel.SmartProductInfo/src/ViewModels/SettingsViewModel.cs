@@ -32,7 +32,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
             {
                 // Any property change on any row, even Title or Value, raises itemSelected with
                 // null.
-                settingspageItem.PropertyChanged += Obj_PropertyChanged;
+                settingspageItem.PropertyChanged += SettingsPageItem_PropertyChanged;
             }
 
         }
@@ -48,7 +48,7 @@ namespace Lanrovel.SmartProductInfo.ViewModels
 
         public ICommand ResetDefaultSettingsCommand { get; private set; }
 
-        private void Obj_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void SettingsPageItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if(itemSelected!=null)
             {

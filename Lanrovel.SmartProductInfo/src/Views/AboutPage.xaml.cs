@@ -11,7 +11,7 @@ namespace Lanrovel.SmartProductInfo.Views
     {
         public AboutPage()
         {
-            // Must run first so that ULabel and VersionLabel exist.
+            // Must run first so that LinkLabel and VersionLabel exist.
             InitializeComponent();
 
             NavigationPage.SetHasNavigationBar(this, false);
@@ -24,7 +24,7 @@ namespace Lanrovel.SmartProductInfo.Views
                 // not awaited.
                 Launcher.OpenAsync(new Uri(((Label)s).Text));
             };
-            ULabel.GestureRecognizers.Add(tapRecognizer);
+            LinkLabel.GestureRecognizers.Add(tapRecognizer);
 
             VersionLabel.Text = $"{SmartProductInfoResource.AboutPageAppVersion} {DependencyService.Get<IPlatformAPI>().AppVersionName}";
         }

@@ -41,7 +41,7 @@ namespace Lanrovel.SmartProductInfo.Views
         /// <summary>
         /// Both grids sit in the same row. The caller decides which one is visible.
         /// </summary>
-        public bool Grid_WithCameraPermission_IsVisibleProperty
+        public bool Grid_WithCameraPermission_IsVisible
         {
             get
             {
@@ -52,7 +52,7 @@ namespace Lanrovel.SmartProductInfo.Views
                 this.Grid_withCameraPermission.IsVisible = value;
             }
         } 
-        public bool Grid_WithoutCameraPermission_IsVisibleProperty
+        public bool Grid_WithoutCameraPermission_IsVisible
         {
             get
             {

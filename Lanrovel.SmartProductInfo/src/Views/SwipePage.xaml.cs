@@ -55,8 +55,8 @@ namespace Lanrovel.SmartProductInfo.Views
 
             if (bypassRequestPermissionFromBurgerMenu == false)
             {
-                scannerPage.Grid_WithCameraPermission_IsVisibleProperty = cameraPermissionStatus;
-                scannerPage.Grid_WithoutCameraPermission_IsVisibleProperty = !cameraPermissionStatus;
+                scannerPage.Grid_WithCameraPermission_IsVisible = cameraPermissionStatus;
+                scannerPage.Grid_WithoutCameraPermission_IsVisible = !cameraPermissionStatus;
 
                 scannerPage.ChangeTorchVisibility(cameraPermissionStatus);
             }
@@ -92,8 +92,8 @@ namespace Lanrovel.SmartProductInfo.Views
                     break;
                 case ApplicationPermissions.REQUEST_CAMERA:
                     var scannerPage = Children.Where(pg => pg is ScannerPage).FirstOrDefault() as ScannerPage;
-                    scannerPage.Grid_WithCameraPermission_IsVisibleProperty = ApplicationPermissions.CameraPermissionStatus;
-                    scannerPage.Grid_WithoutCameraPermission_IsVisibleProperty = !ApplicationPermissions.CameraPermissionStatus;
+                    scannerPage.Grid_WithCameraPermission_IsVisible = ApplicationPermissions.CameraPermissionStatus;
+                    scannerPage.Grid_WithoutCameraPermission_IsVisible = !ApplicationPermissions.CameraPermissionStatus;
 
                     scannerPage.ChangeTorchVisibility(ApplicationPermissions.CameraPermissionStatus);
                     break;
