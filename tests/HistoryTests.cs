@@ -6,8 +6,8 @@ using Xunit;
 namespace Lanrovel.SmartProductInfo.Tests
 {
     /// <summary>
-    /// Jobs 6, 7 and 8: the history list, the history file watch and the one-time migration, and
-    /// the history file's rules.
+    /// The history list, the history file watch and the one-time migration, and the history
+    /// file's rules.
     /// </summary>
     public class HistoryTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Lanrovel.SmartProductInfo.Tests
 {
     /// <summary>
-    /// Job 9: the flyout menu.
+    /// The flyout menu.
     /// </summary>
     public class MenuTests
     {

@@ -9,8 +9,8 @@ using ZXing.Common;
 namespace Lanrovel.SmartProductInfo.Tests
 {
     /// <summary>
-    /// Jobs 3, 4, 5, 12 and 13: the scan, the torch, the entry page, sleep and resume and the
-    /// detection box; then the rules they rest on.
+    /// The scan, the torch, the entry page, sleep and resume and the detection box; then the
+    /// rules they rest on.
     /// </summary>
     public class ScanTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 namespace Lanrovel.SmartProductInfo.Tests
 {
     /// <summary>
-    /// Jobs 10 and 11: the settings and About, and the settings file's rules.
+    /// The settings and About, and the settings file's rules.
     /// </summary>
     public class SettingsTests
     {

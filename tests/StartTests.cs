@@ -4,7 +4,7 @@ using Xunit;
 namespace Lanrovel.SmartProductInfo.Tests
 {
     /// <summary>
-    /// Jobs 1 and 2: the start through MainActivity and the permissions.
+    /// The start through MainActivity and the permissions.
     /// </summary>
     public class StartTests
     {
