@@ -101,9 +101,9 @@ namespace Lanrovel.SmartProductInfo.Barcode.Droid
             var barcodeBox = Element as BarcodeDetectionBox;
             // Converts the Forms-unit radius to pixels by the pixel-to-unit width ratio, e.g. 1080
             // px / 360 units × 10 = 30 px.
-            var cornerRadiusDp = (float)(this.detectionBoxRectangle.Width() / barcodeBox.Width * barcodeBox.CornerRadius);
+            var cornerRadiusPx = (float)(this.detectionBoxRectangle.Width() / barcodeBox.Width * barcodeBox.CornerRadius);
 
-            canvas.DrawRoundRect(new RectF(this.detectionBoxRectangle), cornerRadiusDp, cornerRadiusDp, this.detectionBoxPaint);
+            canvas.DrawRoundRect(new RectF(this.detectionBoxRectangle), cornerRadiusPx, cornerRadiusPx, this.detectionBoxPaint);
         }
     }
 }

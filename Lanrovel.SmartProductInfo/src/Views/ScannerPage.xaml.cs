@@ -394,13 +394,13 @@ namespace Lanrovel.SmartProductInfo.Views
             // torch: on gives a request for off.
             TurnTorchOnOff(barcodeScanner.IsTorchOn);
         }
-        private async void TurnTorchOnOff(Boolean isEnable)
+        private async void TurnTorchOnOff(Boolean isTorchOn)
         {
             try
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    if (isEnable)
+                    if (isTorchOn)
                     {
                         barcodeScanner.RequestTorchOnOff(false);
                     }
